@@ -10,6 +10,9 @@ namespace Intuit.Jalrato.Map.HelpSystem
     [ComVisible(false)]
     public partial class HelpSystemClient : IHelpSystemClient, IDisposable
 	{
+		private HelpSystem mHelpSystem;
+		private IHelpSystemClient realClient;
+		private bool disposed;
         public HelpSystemClient(HelpSystem helpSystem)
         {
             mHelpSystem = helpSystem;
