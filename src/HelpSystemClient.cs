@@ -55,6 +55,12 @@ namespace Intuit.Jalrato.Map.HelpSystem
 		}
 		private void EmergencyShutdown()
 		{
+			// A forwarding client has no help system: it only lets go of its own client.
+			if (null == mHelpSystem)
+			{
+				Dispose();
+				return;
+			}
 			// The client is released before the help system is disposed, so the release still runs
 			// against a live help system.
 			mHelpSystem.ReleaseClient();

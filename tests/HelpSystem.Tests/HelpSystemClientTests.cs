@@ -106,8 +106,12 @@ namespace Intuit.Jalrato.Map.HelpSystem.Tests
 		public void ForwardingClientForwardsToGivenClient()
 		{
 			RecordingClient gui = new RecordingClient();
-			CallAll(new HelpSystemClient(gui), true);
-			Assert.Equal(4, gui.Calls.Count);
+			HelpSystemClient client = new HelpSystemClient(gui);
+			CallAll(client, true);
+			gui.Failure = new COMException();
+			client.ViewerClosed();
+			CallAll(client, false);
+			Assert.Equal(5, gui.Calls.Count);
 		}
 
 		[Theory]
